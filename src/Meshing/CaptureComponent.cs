@@ -165,6 +165,7 @@ namespace App.Meshing
                     {
                         pipeline = new Pipeline();
                         config = new Config();
+                        config.EnableDevice(device.Info.GetInfo(CameraInfo.SerialNumber));
                         config.EnableStream(Stream.Depth, depthProfiles[depthProfileIndex].Width, depthProfiles[depthProfileIndex].Height, Format.Z16, depthProfiles[depthProfileIndex].Framerate);
 
                         Stream optionalStream = Stream.Color;
@@ -622,6 +623,7 @@ namespace App.Meshing
 
                 temporalFilter.Options[Option.FilterSmoothAlpha].Value = (float)temporalAlpha;
                 temporalFilter.Options[Option.FilterSmoothDelta].Value = (float)temporalDelta;
+                temporalFilter.Options[Option.HolesFill].Value = (float)persistenceIndex;
 
                 holeFillingFilter.Options[Option.HolesFill].Value = (float)holeFillMode;
 
