@@ -21,6 +21,7 @@ namespace App.Meshing
 
         Stopwatch sw;
         int index;
+        int count;
         float[] values;
 
         /// <summary>
@@ -42,6 +43,7 @@ namespace App.Meshing
             values[index] = sw.ElapsedMilliseconds;
             // Wraps to overwrite the oldest time.
             index = (index + 1) % values.Length;
+            count = System.Math.Min(count + 1, values.Length);
             AverageFrameMs = GetAverage();
         }
 
@@ -54,9 +56,8 @@ namespace App.Meshing
                 total += values[i];
             }
 
-            // Divides by the whole buffer length, so unfilled zero slots pull the average down
-            // until the first valuesLength frames are recorded.
-            return (int)total / values.Length;
+            // Unfilled slots are zero, so the total is divided by the frames recorded so far.
+            return (int)total / count;
         }
     }
 }
