@@ -171,9 +171,7 @@ namespace Grasshopper.Kernel
 
         public virtual bool AppendMenuItems(ToolStripDropDown menu)
         {
-            Menu_AppendPreviewItem(menu);
-            Menu_AppendEnableItem(menu);
-            return true;
+            return false;
         }
 
         public void AddRuntimeMessage(GH_RuntimeMessageLevel level, string text)

@@ -93,7 +93,7 @@ namespace Intel.RealSense
 
     public class FrameSet : Frame
     {
-        private readonly List<IDisposable> disposables = new List<IDisposable>();
+        internal readonly FramesReleaser Releaser = new FramesReleaser();
 
         internal FrameSet(DepthFrame depth, VideoFrame color)
         {
@@ -104,15 +104,9 @@ namespace Intel.RealSense
         public DepthFrame DepthFrame { get; }
         public VideoFrame ColorFrame { get; }
 
-        internal void Add(IDisposable item)
-        {
-            disposables.Add(item);
-        }
-
         public override void Dispose()
         {
-            disposables.ForEach(d => d.Dispose());
-            disposables.Clear();
+            Releaser.Dispose();
         }
     }
 
@@ -142,8 +136,7 @@ namespace Intel.RealSense
 
         public static T DisposeWith<T>(this T item, FrameSet frameset) where T : IDisposable
         {
-            frameset.Add(item);
-            return item;
+            return item.DisposeWith(frameset.Releaser);
         }
     }
 
