@@ -178,6 +178,24 @@ namespace App.Tests
         }
 
         [Fact]
+        public void SpatialFilterSmoothsTheSlantWithinTheInputsDelta()
+        {
+            CaptureComponent capture = Place();
+            Click(capture, 0, 1);
+            Click(capture, 3, 0);
+            ((GH_NumberSlider)capture.Params.Input[5].Sources[0]).SetSliderValue(50);
+            Frames(capture, 1);
+            double plain = Depths(capture).Average();
+
+            Click(capture, 4);
+            Frames(capture, 1);
+
+            // Camera 2's floor deepens by 25 mm a pixel along each row, within the delta of 50, so
+            // smoothing draws each depth towards the nearer one before it.
+            Assert.InRange(Depths(capture).Average(), plain - 100, plain - 10);
+        }
+
+        [Fact]
         public void ColourComesFromTheColourFrameAndCropDropsPointsOutsideIt()
         {
             CaptureComponent capture = Place();
