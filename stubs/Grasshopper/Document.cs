@@ -125,11 +125,9 @@ namespace Grasshopper.Kernel
             solving = true;
             try
             {
-                foreach (GH_Component component in objects.OfType<GH_Component>().ToList())
-                {
-                    if (expireAllObjects) { component.Expired = true; }
-                    component.SolveIfExpired();
-                }
+                List<GH_Component> components = objects.OfType<GH_Component>().ToList();
+                if (expireAllObjects) { components.ForEach(c => c.Expired = true); }
+                components.ForEach(c => c.SolveIfExpired());
             }
             finally
             {
