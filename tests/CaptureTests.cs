@@ -142,6 +142,14 @@ namespace App.Tests
             Assert.Equal(plane, capture.Params.Output[1].Data);
             // Auto refresh keeps scheduling solutions while streaming.
             Assert.Equal(3, doc.RunScheduledSolutions(3));
+
+            // A stream that can't start, here on a busy camera, says so and starts on a later solve.
+            CaptureComponent second = Place();
+            Assert.Empty(Frames(second, 1));
+            Assert.Single(second.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+            Toggle(capture, 9).Value = false;
+            capture.ExpireSolution(true);
+            Assert.NotEmpty(Frames(second, 2));
         }
 
         [Fact]

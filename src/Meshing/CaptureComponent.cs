@@ -184,8 +184,13 @@ namespace App.Meshing
                         // frames flowing while streaming.
                         if (autoRefresh) { Recompute(); }
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
+                        // A pipeline that did not start is dropped, so the next streaming solve
+                        // tries again.
+                        pipeline?.Dispose();
+                        pipeline = null;
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, e.Message);
                     }
                 }
                 else
@@ -297,6 +302,7 @@ namespace App.Meshing
                     pipeline.Stop();
                     pipeline.Dispose();
                     pipeline = null;
+                    processingBlock.Dispose();
                 }
                 catch (Exception)
                 {
@@ -660,7 +666,9 @@ namespace App.Meshing
             using (var frameset = frame.As<FrameSet>())
             {
                 // A new cloud is built each frame instead of clearing the old one, so the cloud
-                // already handed to the output or preview is not changed underneath them.
+                // already handed to the output or preview is not changed underneath them. On an
+                // error the previous cloud stays.
+                Rhino.Geometry.PointCloud previousCloud = pointCloud;
                 pointCloud = new Rhino.Geometry.PointCloud();
                 // The camera plane's axes (-1,0,0) and (0,-1,0) give a normal of (0,0,1), so
                 // camera depth (Z) maps onto the base plane's normal direction.
@@ -678,6 +686,7 @@ namespace App.Meshing
                             // The Bitmap wraps the frame's own buffer. 24bpp RGB in GDI+ is laid
                             // out as BGR in memory, which matches the Bgr8 format requested in the
                             // config.
+                            colorBitmap?.Dispose();
                             colorBitmap = new Bitmap(colorFrame.Width, colorFrame.Height, colorFrame.Stride, PixelFormat.Format24bppRgb, colorFrame.Data);
                             memoryBitmap = new GH_MemoryBitmap(colorBitmap);
 
@@ -761,6 +770,7 @@ namespace App.Meshing
 
                 catch (Exception)
                 {
+                    pointCloud = previousCloud;
                 }
             }
         }
