@@ -108,54 +108,54 @@ namespace App.Meshing
             CommonTools.RefreshDocUnits(RhinoDoc.ActiveDoc);
         }
 
-        protected override void RegisterInputParams(GH_InputParamManager cc)
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            cc.AddPlaneParameter(StringTable.GetText26(), StringTable.GetText27(), StringTable.GetText26(), GH_ParamAccess.item, basePlane);
+            pManager.AddPlaneParameter(StringTable.GetText26(), StringTable.GetText27(), StringTable.GetText26(), GH_ParamAccess.item, basePlane);
 
-            cc.AddBoxParameter(StringTable.GetText28(), StringTable.GetText29(), StringTable.GetText30(), GH_ParamAccess.item);
+            pManager.AddBoxParameter(StringTable.GetText28(), StringTable.GetText29(), StringTable.GetText30(), GH_ParamAccess.item);
 
-            cc.AddNumberParameter(StringTable.GetText31(), StringTable.GetText32(), StringTable.GetText33(), GH_ParamAccess.item, 0.2f * CommonTools.UnitScale());
-            cc.AddNumberParameter(StringTable.GetText34(), StringTable.GetText35(), StringTable.GetText36(), GH_ParamAccess.item, 2f * CommonTools.UnitScale());
+            pManager.AddNumberParameter(StringTable.GetText31(), StringTable.GetText32(), StringTable.GetText33(), GH_ParamAccess.item, 0.2f * CommonTools.UnitScale());
+            pManager.AddNumberParameter(StringTable.GetText34(), StringTable.GetText35(), StringTable.GetText36(), GH_ParamAccess.item, 2f * CommonTools.UnitScale());
 
-            cc.AddNumberParameter(StringTable.GetText37(), StringTable.GetText38(), StringTable.GetText39(), GH_ParamAccess.item, 0.5);
-            cc.AddNumberParameter(StringTable.GetText40(), StringTable.GetText41(), StringTable.GetText42(), GH_ParamAccess.item, 20.0);
+            pManager.AddNumberParameter(StringTable.GetText37(), StringTable.GetText38(), StringTable.GetText39(), GH_ParamAccess.item, 0.5);
+            pManager.AddNumberParameter(StringTable.GetText40(), StringTable.GetText41(), StringTable.GetText42(), GH_ParamAccess.item, 20.0);
 
-            cc.AddNumberParameter(StringTable.GetText43(), StringTable.GetText44(), StringTable.GetText45(), GH_ParamAccess.item, 0.4f);
-            cc.AddNumberParameter(StringTable.GetText46(), StringTable.GetText47(), StringTable.GetText48(), GH_ParamAccess.item, 20.0);
+            pManager.AddNumberParameter(StringTable.GetText43(), StringTable.GetText44(), StringTable.GetText45(), GH_ParamAccess.item, 0.4f);
+            pManager.AddNumberParameter(StringTable.GetText46(), StringTable.GetText47(), StringTable.GetText48(), GH_ParamAccess.item, 20.0);
 
-            cc.AddBooleanParameter(StringTable.GetText12(), StringTable.GetText17(), StringTable.GetText49(), GH_ParamAccess.item, false);
-            cc.AddBooleanParameter(StringTable.GetText50(), StringTable.GetText51(), StringTable.GetText52(), GH_ParamAccess.item, false);
+            pManager.AddBooleanParameter(StringTable.GetText12(), StringTable.GetText17(), StringTable.GetText49(), GH_ParamAccess.item, false);
+            pManager.AddBooleanParameter(StringTable.GetText50(), StringTable.GetText51(), StringTable.GetText52(), GH_ParamAccess.item, false);
 
             // Index 1 is the clip box and index 8 is auto refresh; both can be left unconnected.
-            cc[1].Optional = true;
-            cc[8].Optional = true;
+            pManager[1].Optional = true;
+            pManager[8].Optional = true;
         }
 
-        protected override void RegisterOutputParams(GH_OutputParamManager cc)
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
-            cc.AddGenericParameter(StringTable.GetText13(), StringTable.GetText14(), StringTable.GetText13(), GH_ParamAccess.item);
-            cc.AddPlaneParameter(StringTable.GetText26(), StringTable.GetText27(), StringTable.GetText26(), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringTable.GetText13(), StringTable.GetText14(), StringTable.GetText13(), GH_ParamAccess.item);
+            pManager.AddPlaneParameter(StringTable.GetText26(), StringTable.GetText27(), StringTable.GetText26(), GH_ParamAccess.item);
         }
 
-        protected override void SolveInstance(IGH_DataAccess cc)
+        protected override void SolveInstance(IGH_DataAccess DA)
         {
             // Nothing is read or output until a device has been discovered.
             if (device == null) { return; }
 
-            cc.GetData(0, ref basePlane);
+            DA.GetData(0, ref basePlane);
             // hasClipBox is true only when a box was actually supplied; without one, every point
             // passes the clip test.
-            hasClipBox = cc.GetData(1, ref clipBox);
+            hasClipBox = DA.GetData(1, ref clipBox);
 
-            cc.GetData(2, ref zMin);
-            cc.GetData(3, ref zMax);
-            cc.GetData(4, ref spatialAlpha);
-            cc.GetData(5, ref spatialDelta);
-            cc.GetData(6, ref temporalAlpha);
-            cc.GetData(7, ref temporalDelta);
+            DA.GetData(2, ref zMin);
+            DA.GetData(3, ref zMax);
+            DA.GetData(4, ref spatialAlpha);
+            DA.GetData(5, ref spatialDelta);
+            DA.GetData(6, ref temporalAlpha);
+            DA.GetData(7, ref temporalDelta);
 
-            cc.GetData(8, ref autoRefresh);
-            cc.GetData(9, ref isStreaming);
+            DA.GetData(8, ref autoRefresh);
+            DA.GetData(9, ref isStreaming);
 
             if (isStreaming)
             {
@@ -223,8 +223,8 @@ namespace App.Meshing
                 StreamOff();
             }
 
-            cc.SetData(0, pointCloud);
-            cc.SetData(1, basePlane);
+            DA.SetData(0, pointCloud);
+            DA.SetData(1, basePlane);
         }
 
         /// <summary>
