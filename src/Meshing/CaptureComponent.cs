@@ -310,24 +310,24 @@ namespace App.Meshing
             }
         }
 
-        public override bool AppendMenuItems(ToolStripDropDown tooSS)
+        public override bool AppendMenuItems(ToolStripDropDown menu)
         {
             if (device == null)
             {
-                var tooSI = Menu_AppendItem(tooSS, StringTable.GetText54());
-                tooSI.Image = ImageResources.LoadIcon11();
-                tooSI.ToolTipText = StringTable.GetText54();
-                tooSI.Click += Solution_Callback;
+                var discoverItem = Menu_AppendItem(menu, StringTable.GetText54());
+                discoverItem.Image = ImageResources.LoadIcon11();
+                discoverItem.ToolTipText = StringTable.GetText54();
+                discoverItem.Click += Solution_Callback;
             }
 
             else
             {
-                Menu_AppendRuntimeMessages(tooSS);
-                Menu_AppendPreviewItem(tooSS);
-                Menu_AppendEnableItem(tooSS);
-                Menu_AppendSeparator(tooSS);
+                Menu_AppendRuntimeMessages(menu);
+                Menu_AppendPreviewItem(menu);
+                Menu_AppendEnableItem(menu);
+                Menu_AppendSeparator(menu);
 
-                var Label_Device = Menu_AppendItem(tooSS, StringTable.GetText55());
+                var Label_Device = Menu_AppendItem(menu, StringTable.GetText55());
                 // Device and profile menus are disabled while streaming, because changes only take
                 // effect when a new pipeline starts.
                 Label_Device.Enabled = !isStreaming;
@@ -346,9 +346,9 @@ namespace App.Meshing
                     Label_Device.DropDownItems.Add(cameraAsItem);
                 }
 
-                Menu_AppendSeparator(tooSS);
+                Menu_AppendSeparator(menu);
 
-                var stream_d = Menu_AppendItem(tooSS, StringTable.GetText60());
+                var stream_d = Menu_AppendItem(menu, StringTable.GetText60());
                 stream_d.Enabled = !isStreaming;
                 stream_d.Image = ImageResources.LoadIcon01();
                 stream_d.ToolTipText = StringTable.GetText61();
@@ -363,7 +363,7 @@ namespace App.Meshing
                     stream_d.DropDownItems.Add(depthProfileitem);
                 }
 
-                var stream_c = Menu_AppendItem(tooSS, StringTable.GetText64());
+                var stream_c = Menu_AppendItem(menu, StringTable.GetText64());
                 stream_c.Enabled = !isStreaming;
                 stream_c.Image = ImageResources.LoadIcon01();
                 stream_c.ToolTipText = StringTable.GetText65();
@@ -378,97 +378,97 @@ namespace App.Meshing
                     stream_c.DropDownItems.Add(colorProfileitem);
                 }
 
-                Menu_AppendSeparator(tooSS);
+                Menu_AppendSeparator(menu);
 
-                var filter_d = Menu_AppendItem(tooSS, StringTable.GetText66());
+                var filter_d = Menu_AppendItem(menu, StringTable.GetText66());
                 filter_d.Image = ImageResources.LoadIcon06();
                 filter_d.ToolTipText = StringTable.GetText67();
                 for (int i = 0; i < decimationOptions.Count; i++)
                 {
-                    var tempoSS = new ToolStripMenuItem(decimationOptions[i]);
-                    tempoSS.CheckOnClick = true;
-                    tempoSS.Checked = (i == decimationIndex);
-                    tempoSS.Name = decimationOptions[i];
-                    tempoSS.CheckedChanged += SizeChanged;
-                    filter_d.DropDownItems.Add(tempoSS);
+                    var decimationOptionItem = new ToolStripMenuItem(decimationOptions[i]);
+                    decimationOptionItem.CheckOnClick = true;
+                    decimationOptionItem.Checked = (i == decimationIndex);
+                    decimationOptionItem.Name = decimationOptions[i];
+                    decimationOptionItem.CheckedChanged += SizeChanged;
+                    filter_d.DropDownItems.Add(decimationOptionItem);
 
                 }
 
-                Menu_AppendSeparator(tooSS);
+                Menu_AppendSeparator(menu);
 
-                var spatialFilterItem = Menu_AppendItem(tooSS, StringTable.GetText68());
+                var spatialFilterItem = Menu_AppendItem(menu, StringTable.GetText68());
                 spatialFilterItem.ToolTipText = StringTable.GetText69();
                 spatialFilterItem.CheckOnClick = true;
                 spatialFilterItem.Image = ImageResources.LoadIcon09();
                 spatialFilterItem.Checked = spatialEnabled;
                 spatialFilterItem.CheckedChanged += (sender, e) => { spatialEnabled = spatialFilterItem.Checked; };
 
-                var spatialIterationsItem = Menu_AppendItem(tooSS, StringTable.GetText70());
+                var spatialIterationsItem = Menu_AppendItem(menu, StringTable.GetText70());
                 spatialIterationsItem.Image = ImageResources.LoadIcon12();
                 spatialIterationsItem.ToolTipText = StringTable.GetText71();
                 for (int i = 1; i < 6; i++)
                 {
-                    var speatIteration = new ToolStripMenuItem(StringTable.GetText72() + i.ToString());
-                    speatIteration.CheckOnClick = true;
-                    speatIteration.Checked = (i == spatialIterations);
+                    var spatialIterationItem = new ToolStripMenuItem(StringTable.GetText72() + i.ToString());
+                    spatialIterationItem.CheckOnClick = true;
+                    spatialIterationItem.Checked = (i == spatialIterations);
                     // The item name is the decimation option at the same index, so IndexOf in
                     // SpatialIterationsChanged returns the number 1 to 5 shown on this item.
-                    speatIteration.Name = decimationOptions[i];
-                    speatIteration.CheckedChanged += SpatialIterationsChanged;
-                    spatialIterationsItem.DropDownItems.Add(speatIteration);
+                    spatialIterationItem.Name = decimationOptions[i];
+                    spatialIterationItem.CheckedChanged += SpatialIterationsChanged;
+                    spatialIterationsItem.DropDownItems.Add(spatialIterationItem);
                 }
 
-                Menu_AppendSeparator(tooSS);
+                Menu_AppendSeparator(menu);
 
-                var temporalFilterItem = Menu_AppendItem(tooSS, StringTable.GetText73());
+                var temporalFilterItem = Menu_AppendItem(menu, StringTable.GetText73());
                 temporalFilterItem.ToolTipText = StringTable.GetText74();
                 temporalFilterItem.CheckOnClick = true;
                 temporalFilterItem.Image = ImageResources.LoadIcon07();
                 temporalFilterItem.Checked = temporalEnabled;
                 temporalFilterItem.CheckedChanged += (sender, e) => { temporalEnabled = temporalFilterItem.Checked; };
 
-                var filter_persist = Menu_AppendItem(tooSS, StringTable.GetText75());
+                var filter_persist = Menu_AppendItem(menu, StringTable.GetText75());
                 filter_persist.Image = ImageResources.LoadIcon08();
                 filter_persist.ToolTipText = StringTable.GetText76();
                 for (int i = 0; i < persistenceOptions.Count; i++)
                 {
-                    var temporalPersis = new ToolStripMenuItem(persistenceOptions[i]);
-                    temporalPersis.CheckOnClick = true;
-                    temporalPersis.Checked = (i == persistenceIndex);
-                    temporalPersis.Name = persistenceOptions[i];
-                    temporalPersis.CheckedChanged += TemporalPersisChanged;
-                    filter_persist.DropDownItems.Add(temporalPersis);
+                    var persistenceOptionItem = new ToolStripMenuItem(persistenceOptions[i]);
+                    persistenceOptionItem.CheckOnClick = true;
+                    persistenceOptionItem.Checked = (i == persistenceIndex);
+                    persistenceOptionItem.Name = persistenceOptions[i];
+                    persistenceOptionItem.CheckedChanged += TemporalPersisChanged;
+                    filter_persist.DropDownItems.Add(persistenceOptionItem);
                 }
 
-                Menu_AppendSeparator(tooSS);
+                Menu_AppendSeparator(menu);
 
-                var holeFilling = Menu_AppendItem(tooSS, StringTable.GetText77());
+                var holeFilling = Menu_AppendItem(menu, StringTable.GetText77());
                 holeFilling.ToolTipText = StringTable.GetText78();
                 holeFilling.CheckOnClick = true;
                 holeFilling.Image = ImageResources.LoadIcon03();
                 holeFilling.Checked = holeFillEnabled;
                 holeFilling.CheckedChanged += (sender, e) => { holeFillEnabled = holeFilling.Checked; };
 
-                var holeFilterInterations = Menu_AppendItem(tooSS, StringTable.GetText79());
-                holeFilterInterations.Image = ImageResources.LoadIcon14();
-                holeFilterInterations.ToolTipText = StringTable.GetText80();
+                var holeFillModeItem = Menu_AppendItem(menu, StringTable.GetText79());
+                holeFillModeItem.Image = ImageResources.LoadIcon14();
+                holeFillModeItem.ToolTipText = StringTable.GetText80();
                 for (int i = 0; i < holeFillOptions.Count; i++)
                 {
-                    var IterationItem = new ToolStripMenuItem(holeFillOptions[i]);
-                    IterationItem.CheckOnClick = true;
-                    IterationItem.Checked = (i == holeFillMode);
-                    IterationItem.Name = holeFillOptions[i];
-                    IterationItem.CheckedChanged += HoleFilingIterations;
-                    holeFilterInterations.DropDownItems.Add(IterationItem);
+                    var holeFillOptionItem = new ToolStripMenuItem(holeFillOptions[i]);
+                    holeFillOptionItem.CheckOnClick = true;
+                    holeFillOptionItem.Checked = (i == holeFillMode);
+                    holeFillOptionItem.Name = holeFillOptions[i];
+                    holeFillOptionItem.CheckedChanged += HoleFilingIterations;
+                    holeFillModeItem.DropDownItems.Add(holeFillOptionItem);
                 }
 
-                Menu_AppendSeparator(tooSS);
+                Menu_AppendSeparator(menu);
 
                 // Declared before the colorize handler so that lambda can enable or disable this
                 // item once it is assigned.
-                ToolStripMenuItem masterItem = null;
+                ToolStripMenuItem limitToColorFovItem = null;
 
-                var colorizeItem = Menu_AppendItem(tooSS, StringTable.GetText81());
+                var colorizeItem = Menu_AppendItem(menu, StringTable.GetText81());
                 colorizeItem.ToolTipText = StringTable.GetText81();
                 colorizeItem.CheckOnClick = true;
                 colorizeItem.Image = ImageResources.LoadIcon13();
@@ -476,16 +476,16 @@ namespace App.Meshing
                 colorizeItem.CheckedChanged += (sender, e) =>
                 {
                     colorize = colorizeItem.Checked;
-                    masterItem.Enabled = colorizeItem.Checked;
+                    limitToColorFovItem.Enabled = colorizeItem.Checked;
                 };
 
-                masterItem = Menu_AppendItem(tooSS, StringTable.GetText82());
-                masterItem.ToolTipText = StringTable.GetText82();
-                masterItem.CheckOnClick = true;
-                masterItem.Image = ImageResources.LoadIcon10();
-                masterItem.Checked = limitToColorFov;
-                masterItem.Enabled = colorizeItem.Checked;
-                masterItem.CheckedChanged += (sender, e) => { limitToColorFov = masterItem.Checked; };
+                limitToColorFovItem = Menu_AppendItem(menu, StringTable.GetText82());
+                limitToColorFovItem.ToolTipText = StringTable.GetText82();
+                limitToColorFovItem.CheckOnClick = true;
+                limitToColorFovItem.Image = ImageResources.LoadIcon10();
+                limitToColorFovItem.Checked = limitToColorFov;
+                limitToColorFovItem.Enabled = colorizeItem.Checked;
+                limitToColorFovItem.CheckedChanged += (sender, e) => { limitToColorFov = limitToColorFovItem.Checked; };
             }
             return true;
         }
