@@ -230,16 +230,16 @@ namespace App.Meshing
         /// <summary>
         /// The context is created once and reused for later discovery calls.
         /// </summary>
-        void Device_Discovery_Callback()
+        void DiscoverDevices()
         {
             if (context == null) { context = new Context(); }
 
             devices = context.QueryDevices(false).ToArray();
 
-            Device_Discovery_Callback(deviceIndex);
+            SelectDevice(deviceIndex);
         }
 
-        void Device_Discovery_Callback(int index)
+        void SelectDevice(int index)
         {
             // With no devices found, a remark is shown and device stays null, so SolveInstance
             // returns immediately.
@@ -317,7 +317,7 @@ namespace App.Meshing
                 var discoverItem = Menu_AppendItem(menu, StringTable.GetText54());
                 discoverItem.Image = ImageResources.LoadIcon11();
                 discoverItem.ToolTipText = StringTable.GetText54();
-                discoverItem.Click += Solution_Callback;
+                discoverItem.Click += DiscoverDevicesClicked;
             }
 
             else
@@ -389,7 +389,7 @@ namespace App.Meshing
                     decimationOptionItem.CheckOnClick = true;
                     decimationOptionItem.Checked = (i == decimationIndex);
                     decimationOptionItem.Name = decimationOptions[i];
-                    decimationOptionItem.CheckedChanged += SizeChanged;
+                    decimationOptionItem.CheckedChanged += DecimationChanged;
                     filter_d.DropDownItems.Add(decimationOptionItem);
 
                 }
@@ -436,7 +436,7 @@ namespace App.Meshing
                     persistenceOptionItem.CheckOnClick = true;
                     persistenceOptionItem.Checked = (i == persistenceIndex);
                     persistenceOptionItem.Name = persistenceOptions[i];
-                    persistenceOptionItem.CheckedChanged += TemporalPersisChanged;
+                    persistenceOptionItem.CheckedChanged += PersistenceChanged;
                     filter_persist.DropDownItems.Add(persistenceOptionItem);
                 }
 
@@ -458,7 +458,7 @@ namespace App.Meshing
                     holeFillOptionItem.CheckOnClick = true;
                     holeFillOptionItem.Checked = (i == holeFillMode);
                     holeFillOptionItem.Name = holeFillOptions[i];
-                    holeFillOptionItem.CheckedChanged += HoleFilingIterations;
+                    holeFillOptionItem.CheckedChanged += HoleFillModeChanged;
                     holeFillModeItem.DropDownItems.Add(holeFillOptionItem);
                 }
 
@@ -525,7 +525,7 @@ namespace App.Meshing
             RefreshPreviewGeometry();
             // Discovery runs last so the preview geometry exists before the first recompute it
             // triggers.
-            Device_Discovery_Callback();
+            DiscoverDevices();
         }
 
         void RhinoDocOpenEnded(Object sender, DocumentOpenEventArgs e)
@@ -775,16 +775,16 @@ namespace App.Meshing
             }
         }
 
-        void Solution_Callback(object sender, EventArgs e)
+        void DiscoverDevicesClicked(object sender, EventArgs e)
         {
-            Device_Discovery_Callback();
+            DiscoverDevices();
         }
 
         void CheckedDevice(object sender, EventArgs e)
         {
             // Stores the chosen device and immediately reloads its sensors and profiles.
             deviceIndex = int.Parse(((ToolStripMenuItem)sender).Name);
-            Device_Discovery_Callback(deviceIndex);
+            SelectDevice(deviceIndex);
         }
 
         void CheckedDepthProfile(object sender, EventArgs e)
@@ -797,7 +797,7 @@ namespace App.Meshing
             colorProfileIndex = int.Parse(((ToolStripMenuItem)sender).Name);
         }
 
-        void SizeChanged(object sender, EventArgs e)
+        void DecimationChanged(object sender, EventArgs e)
         {
             decimationIndex = decimationOptions.IndexOf(((ToolStripMenuItem)sender).Name);
         }
@@ -807,12 +807,12 @@ namespace App.Meshing
             spatialIterations = decimationOptions.IndexOf(((ToolStripMenuItem)sender).Name);
         }
 
-        void TemporalPersisChanged(object sender, EventArgs e)
+        void PersistenceChanged(object sender, EventArgs e)
         {
             persistenceIndex = persistenceOptions.IndexOf(((ToolStripMenuItem)sender).Name);
         }
 
-        void HoleFilingIterations(object sender, EventArgs e)
+        void HoleFillModeChanged(object sender, EventArgs e)
         {
             holeFillMode = holeFillOptions.IndexOf(((ToolStripMenuItem)sender).Name);
         }
