@@ -85,8 +85,8 @@ namespace App.Meshing
 
         private readonly Color outOfFovColor = Color.DarkOrange;
         private Transform planeTransform;
-        private Plane cameraPlane = new Plane(new Point3d(0, 0, 0), new Vector3d(-1, 0, 0), new Vector3d(0, -1, 0));
-        private Plane basePlane = new Plane(new Point3d(0, 0, 0), new Vector3d(1, 0, 0), new Vector3d(0, 0, 1));
+        private Plane cameraPlane = new Plane(Point3d.Origin, -Vector3d.XAxis, -Vector3d.YAxis);
+        private Plane basePlane = new Plane(Point3d.Origin, Vector3d.XAxis, Vector3d.ZAxis);
         private Box clipBox;
         private bool hasClipBox = false;
         private Box previewBox;
@@ -168,8 +168,7 @@ namespace App.Meshing
                         config.EnableDevice(device.Info.GetInfo(CameraInfo.SerialNumber));
                         config.EnableStream(Stream.Depth, depthProfiles[depthProfileIndex].Width, depthProfiles[depthProfileIndex].Height, Format.Z16, depthProfiles[depthProfileIndex].Framerate);
 
-                        Stream optionalStream = Stream.Color;
-                        config.EnableStream(optionalStream, colorProfiles[colorProfileIndex].Width, colorProfiles[colorProfileIndex].Height, Format.Bgr8, colorProfiles[colorProfileIndex].Framerate);
+                        config.EnableStream(Stream.Color, colorProfiles[colorProfileIndex].Width, colorProfiles[colorProfileIndex].Height, Format.Bgr8, colorProfiles[colorProfileIndex].Framerate);
 
                         // Profiles are only applied here, when the pipeline is created. Changing
                         // them later requires stopping the stream first.
@@ -616,22 +615,22 @@ namespace App.Meshing
             {
                 // The menu index is 0-based and the filter magnitude starts at 1. The default
                 // index 1 therefore gives magnitude 2.
-                decimationFilter.Options[Option.FilterMagnitude].Value = (float)(decimationIndex + 1);
+                decimationFilter.Options[Option.FilterMagnitude].Value = decimationIndex + 1;
 
                 // The threshold filter works in metres, while zMin and zMax are in document units.
                 // For example, with a unit scale of 1000, zMin 200 becomes 0.2.
                 thresholdFilter.Options[Option.MinDistance].Value = (float)zMin / CommonTools.UnitScale();
                 thresholdFilter.Options[Option.MaxDistance].Value = (float)zMax / CommonTools.UnitScale();
 
-                spatialFilter.Options[Option.FilterMagnitude].Value = (float)spatialIterations;
+                spatialFilter.Options[Option.FilterMagnitude].Value = spatialIterations;
                 spatialFilter.Options[Option.FilterSmoothAlpha].Value = (float)spatialAlpha;
                 spatialFilter.Options[Option.FilterSmoothDelta].Value = (float)spatialDelta;
 
                 temporalFilter.Options[Option.FilterSmoothAlpha].Value = (float)temporalAlpha;
                 temporalFilter.Options[Option.FilterSmoothDelta].Value = (float)temporalDelta;
-                temporalFilter.Options[Option.HolesFill].Value = (float)persistenceIndex;
+                temporalFilter.Options[Option.HolesFill].Value = persistenceIndex;
 
-                holeFillingFilter.Options[Option.HolesFill].Value = (float)holeFillMode;
+                holeFillingFilter.Options[Option.HolesFill].Value = holeFillMode;
 
 
                 // Decimation runs first so every later filter works on the reduced frame.
@@ -706,13 +705,13 @@ namespace App.Meshing
                                     points.CopyTextureCoords(textureCoords);
                                 }
 
-                                if (planeTransform.TryGetInverse(out Transform zeroXForm))
+                                if (planeTransform.TryGetInverse(out Transform toCameraSpace))
                                 {
                                     // Points are tested before the plane transform, so the clip
                                     // box is moved back into camera space with the inverse
                                     // transform. Only then are box and points in the same frame
                                     // for Contains.
-                                    clipBox.Transform(zeroXForm);
+                                    clipBox.Transform(toCameraSpace);
                                 }
 
                                 for (int i = 0; i < vertices.Length; i++)
@@ -721,9 +720,9 @@ namespace App.Meshing
                                     {
                                         // Texture coordinates outside 0..1 fall outside the colour
                                         // image, so those points have no colour sample.
-                                        bool isTexeloutOfFOV = textureCoords[i].X < 0f || textureCoords[i].X > 1f || textureCoords[i].Y < 0f || textureCoords[i].Y > 1f;
+                                        bool isOutOfColorFov = textureCoords[i].X < 0f || textureCoords[i].X > 1f || textureCoords[i].Y < 0f || textureCoords[i].Y > 1f;
 
-                                        if (limitToColorFov && isTexeloutOfFOV) { continue; }
+                                        if (limitToColorFov && isOutOfColorFov) { continue; }
 
                                         // SDK vertices are in metres; the unit scale converts them
                                         // to document units before clipping.
@@ -739,8 +738,8 @@ namespace App.Meshing
                                                 // pixels. For example, X 0.5 on a 640 wide frame
                                                 // gives column 320. Points outside the colour field
                                                 // of view get the fixed orange instead.
-                                                Color Clr = isTexeloutOfFOV ? outOfFovColor : memoryBitmap.Colour((int)(textureCoords[i].X * colorFrame.Width), (int)(textureCoords[i].Y * colorFrame.Height));
-                                                pointCloud.Add(localPoint, Clr);
+                                                Color color = isOutOfColorFov ? outOfFovColor : memoryBitmap.Colour((int)(textureCoords[i].X * colorFrame.Width), (int)(textureCoords[i].Y * colorFrame.Height));
+                                                pointCloud.Add(localPoint, color);
                                             }
                                         }
                                     }
